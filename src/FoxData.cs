@@ -514,7 +514,7 @@ public class FoxData : MonoBehaviour
                     dul.transform.localScale = new Vector3(transform.localScale.x, 1, 1);
                     dul.GetComponent<Rigidbody2D>().gravityScale = 1;
                     dul.GetComponent<FoxData>().JumpForce = new Vector3(0, 300, 0);
-                    dul.tag = "dul";
+                    dul.tag = wname == "World5" ? "dul" : "du";
                     // The copy is parented under "<mirror>Holder"; Desdu relies on this to find
                     // the mirror again.
                     dul.transform.SetParent(GameObject.Find(mirrorName + "Holder").transform);
@@ -524,7 +524,7 @@ public class FoxData : MonoBehaviour
                     dul.transform.localScale = new Vector3(transform.localScale.x, -1, 1);
                     dul.GetComponent<Rigidbody2D>().gravityScale = -1;
                     dul.GetComponent<FoxData>().JumpForce = new Vector3(0, -300, 0);
-                    dul.tag = "dul";
+                    dul.tag = wname == "World5" ? "dul" : "du";
                     dul.transform.SetParent(GameObject.Find(mirrorName + "Holder").transform);
                     break;
                 case 3:
@@ -532,7 +532,7 @@ public class FoxData : MonoBehaviour
                     dul.GetComponent<Rigidbody2D>().gravityScale = 0;
                     dul.GetComponent<FoxData>().JumpForce = new Vector3(300, 0, 0);
                     dul.GetComponent<FoxData>().dire = 1;
-                    dul.tag = "dul";
+                    dul.tag = wname == "World5" ? "dul" : "du";
                     dul.transform.SetParent(GameObject.Find(mirrorName + "Holder").transform);
                     break;
                 case 4:
@@ -540,7 +540,7 @@ public class FoxData : MonoBehaviour
                     dul.GetComponent<Rigidbody2D>().gravityScale = 0;
                     dul.GetComponent<FoxData>().JumpForce = new Vector3(-300, 0, 0);
                     dul.GetComponent<FoxData>().dire = 2;
-                    dul.tag = "dul";
+                    dul.tag = wname == "World5" ? "dul" : "du";
                     dul.transform.SetParent(GameObject.Find(mirrorName + "Holder").transform);
                     break;
             }
