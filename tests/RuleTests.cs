@@ -100,11 +100,11 @@ public class RuleTests : GameTest
     [InlineData(4, 0f, 2, -300f)]
     public void A_mirror_copy_takes_the_gravity_its_paired_mirror_names(int dire, float gravity, int copyDire, float jump)
     {
-        Level.Start("World5");
+        Level.Start("World3");
         JobTests.Mirrors(dire);
         Place(Fox, 2, 0.5f);
         Run("w 2", "o", "w 1");
-        GameObject copy = GameObject.FindGameObjectsWithTag("dul").Single();
+        GameObject copy = GameObject.FindGameObjectsWithTag("du").Single();
         FoxData data = copy.GetComponent<FoxData>();
         Assert.Equal(gravity, copy.GetComponent<Rigidbody2D>().gravityScale);
         Assert.Equal(copyDire, data.dire);
@@ -131,6 +131,24 @@ public class RuleTests : GameTest
         Assert.Equal(0, Manager.Died);
         Run("l", "w 10");
         Assert.True(Fox.transform.position.x < 14);
+    }
+
+    [Fact]
+    public void A_rewind_revives_a_stomped_worm_and_closes_an_opened_lock()
+    {
+        Level.Start();
+        GameObject worm = GameObject.Find("worm");
+        Run("w 1");
+        Place(Fox, worm.transform.position.x, 1.1f);
+        Run("w 5", "b", "w 6");
+        Assert.Equal("Idle", State(worm));
+        Assert.False(worm.GetComponent<BoxCollider2D>().isTrigger);
+
+        Level.Start();
+        Run("r", "w 100", "s", "b", "w 30");
+        Assert.False(GameObject.Find("lock").GetComponent<Animator>().GetBool("IsOpen"));
+        Run("w 1");
+        Assert.True(Get<BoxCollider2D>("lock").enabled);
     }
 
     [Fact]

@@ -202,7 +202,6 @@ namespace UnityEngine
 
         internal Transform Root => parent is null ? this : parent.Root;
         internal float WorldRotation => localRotation + (parent is null ? 0 : parent.WorldRotation);
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         public Quaternion rotation
@@ -232,7 +231,6 @@ namespace UnityEngine
             return new Vector3((float)((d.x * c - d.y * s) / scale.x), (float)((d.x * s + d.y * c) / scale.y), d.z / scale.z);
         }
 
-        public Vector3 lossyScale => LossyScale;
         Vector3 LossyScale
         {
             get
