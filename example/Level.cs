@@ -56,8 +56,9 @@ public static class Level
     /// <summary>Floor, fox, camera, manager and UI.</summary>
     static void Basic()
     {
-        Make("Main Camera", "MainCamera").AddComponent<Camera>();
-        Camera.main.gameObject.AddComponent<TimeControl>();
+        GameObject camera = Make("Main Camera", "MainCamera");
+        camera.AddComponent<Camera>();
+        camera.AddComponent<TimeControl>();
         GameObject manager = Make("GameManager");
         GameManager gm = manager.AddComponent<GameManager>();
         gm.AudioBG = manager.AddComponent<AudioSource>();
