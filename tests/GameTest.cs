@@ -34,6 +34,14 @@ public abstract class GameTest : IDisposable
         return go;
     }
 
+    /// <summary>Puts the fox's foot on the back of World1's worm; returns the worm.</summary>
+    protected static GameObject FoxOnWorm()
+    {
+        GameObject worm = GameObject.Find("worm");
+        Place(Fox, worm.transform.position.x, 1.1f);
+        return worm;
+    }
+
     /// <summary>A volcano at (x, y) whose clouds, 2 wide, fly at speed.</summary>
     protected static Volcano Volcano(float x, float y, Vector2 speed)
     {

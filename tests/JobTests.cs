@@ -44,9 +44,8 @@ public class JobTests : GameTest
     public void Stomp_kills_a_live_worm_and_bounces_but_spares_it_while_time_runs_back()
     {
         Level.Start();
-        GameObject worm = GameObject.Find("worm");
         Run("w 1");
-        Place(Fox, worm.transform.position.x, 1.1f);
+        GameObject worm = FoxOnWorm();
         Run("w 2");
         Assert.Equal("Die", State(worm));
         Assert.True(worm.GetComponent<BoxCollider2D>().isTrigger);
@@ -54,11 +53,10 @@ public class JobTests : GameTest
         Assert.Equal("stomp", Fox.GetComponent<AudioSource>().clip.name);
 
         Level.Start();
-        worm = GameObject.Find("worm");
         Run("w 1");
         Fox.GetComponent<FoxData>().isUnTime = true;
         Run("b");
-        Place(Fox, worm.transform.position.x, 1.1f);
+        worm = FoxOnWorm();
         Run("w 2");
         Assert.NotEqual("Die", State(worm));
         Assert.InRange(Fox.GetComponent<Rigidbody2D>().velocity.y, 5.5f, 6f);

@@ -11,10 +11,9 @@ public class RuleTests : GameTest
     public void A_stomp_in_mid_air_after_another_bounces_1_2_times_higher()
     {
         Level.Start();
-        GameObject worm = GameObject.Find("worm");
         Run("w 1");
         Fox.GetComponent<FoxData>().JumpCount = 1;
-        Place(Fox, worm.transform.position.x, 1.1f);
+        FoxOnWorm();
         Run("w 2");
         Assert.InRange(Fox.GetComponent<Rigidbody2D>().velocity.y, 6.9f, 7.1f);
     }
@@ -137,9 +136,8 @@ public class RuleTests : GameTest
     public void A_rewind_revives_a_stomped_worm_and_closes_an_opened_lock()
     {
         Level.Start();
-        GameObject worm = GameObject.Find("worm");
         Run("w 1");
-        Place(Fox, worm.transform.position.x, 1.1f);
+        GameObject worm = FoxOnWorm();
         Run("w 5", "b", "w 6");
         Assert.Equal("Idle", State(worm));
         Assert.False(worm.GetComponent<BoxCollider2D>().isTrigger);
