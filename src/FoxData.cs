@@ -121,14 +121,14 @@ public class FoxData : MonoBehaviour
         {
             for(int i = 0; i<colliders.Length;i++)
             {
-                // "Fox" and "du" count as ground, so the fox and its copies can stand on each
-                // other.
+                // "Fox", "du" and World5's "dul" count as ground, so the fox and its copies can
+                // stand on each other.
                 if (colliders[i].tag == "floor" || (colliders[i].tag == "plantform") 
                     || (colliders[i].tag == "top") || (colliders[i].tag == "hfloor")
                     || (colliders[i].tag == "cannon") || (colliders[i].tag == "cloud")
                     || (colliders[i].tag == "volcano") || (colliders[i].tag == "snowball")
                     || (colliders[i].tag == "slope") || (colliders[i].tag == "Fox")
-                    || colliders[i].tag == "du")
+                    || colliders[i].tag == "du" || colliders[i].tag == "dul")
                 {
                     isGrounded = true; // 매트에 충돌한다. 땅에 붙어있다.
                     JumpCount = 0;
@@ -192,9 +192,9 @@ public class FoxData : MonoBehaviour
         m_col.isTrigger = false; //trigger off
         if (choke)
         {
-            // The breath meter fades in at 1 alpha per second while under water. This assumes a
-            // ChokePro object was found in Start.
-            if (pro.color.a < 1)
+            // The breath meter fades in at 1 alpha per second while under water, when a ChokePro
+            // object was found in Start.
+            if (pro != null && pro.color.a < 1)
             {
                 
                 a += Time.deltaTime;
@@ -239,7 +239,7 @@ public class FoxData : MonoBehaviour
         else
         {
             choketime = 0;
-            if (pro.color.a > 0)
+            if (pro != null && pro.color.a > 0)
             {
                 a -= Time.deltaTime;
                 pro.color = new Color(1, 1, 1, a);
@@ -247,7 +247,8 @@ public class FoxData : MonoBehaviour
             }
         }
         // Meter fill runs 0 to 1 over the 3 seconds, so 1.5 s under water shows half full.
-        pro.fillAmount = choketime/3;
+        if (pro != null)
+            pro.fillAmount = choketime/3;
 
         if(dire==1)
         {
@@ -283,7 +284,7 @@ public class FoxData : MonoBehaviour
         {
             // Stars are only picked up by a character that is not playing its death animation.
             if(gameObject.name == "Fox"&&!m_anima.GetCurrentAnimatorStateInfo(0).IsName("Die")||
-                gameObject.tag == "du" && !m_anima.GetCurrentAnimatorStateInfo(0).IsName("DuDie"))
+                (gameObject.tag == "du" || gameObject.tag == "dul") && !m_anima.GetCurrentAnimatorStateInfo(0).IsName("DuDie"))
             {
                 star = collision.name;
                 // Each star is stored under its own object name, so it counts toward the scene

@@ -20,7 +20,7 @@ public class Heart : MonoBehaviour {
     {
         if (collision.tag=="floor"||collision.tag=="slope"||collision.tag=="plantform"||collision.tag=="top"||collision.tag=="bound"||collision.tag=="snowball")
         {
-            if (!parent.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Die")||!parent.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("DuDie"))
+            if (!parent.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Die")&&!parent.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("DuDie"))
             {
                 if (!tm.isTimeBack)
                 {

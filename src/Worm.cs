@@ -70,14 +70,14 @@ public class Worm : MonoBehaviour {
         {
             for (int i = 0; i < colliders.Length; i++)
             {
-                // Any of these tags counts as ground and resets the stomp count; the last matching
-                // collider decides SpeedPlus.
+                // Any of these tags counts as ground and resets the stomp count, unless a stomp
+                // was already counted this step; the last matching collider decides SpeedPlus.
                 if (colliders[i].tag == "floor" || colliders[i].tag == "plantform" || colliders[i].tag == "top" || colliders[i].tag == "hfloor"
                     || colliders[i].tag == "cannon" || colliders[i].tag == "cloud" || colliders[i].tag == "volcano" || colliders[i].tag == "slope"
                     || colliders[i].tag == "snowball")
                 {
                     isGrounded = true;
-                    JumpCount = 0;
+                    if (!isCount) JumpCount = 0;
                     //获取地板的速度跟随效果
                     if (colliders[i].tag == "plantform")
                     {

@@ -132,6 +132,13 @@ public class JobTests : GameTest
         Run("w 10");
         Assert.Equal("Die", State(Fox));
         Assert.True(Manager.IsDying);
+
+        // A scene without a breath meter still drowns the fox.
+        Level.Start();
+        GameObject.Find("ChokePro").name = "none";
+        Place(Fox, 12, 0.5f);
+        Run("w 155");
+        Assert.True(Manager.IsDying);
     }
 
     [Fact]
@@ -186,10 +193,16 @@ public class JobTests : GameTest
         Assert.Equal("Mirror/broken", mirror.GetComponent<SpriteRenderer>().sprite.name);
         Assert.InRange(copy.transform.position.x, -3.05f, -2.95f);
         Assert.Same(copy.transform.GetChild(0).gameObject, copy.GetComponent<FoxData>().m_foot);
+        Place(Fox, -3, 1.5f);
+        Run("w 5");
+        Assert.False(Fox.GetComponent<Animator>().GetBool("Jump"));
+        Place(Fox, 2, 0.5f);
+        Level.Box("star1", "star", -2.3f, 0.5f, 0.5f, 0.5f, true).AddComponent<SpriteRenderer>();
         Level.Box("trap", "trap", -1.5f, 0.2f, 0.5f, 0.4f);
         Run("w 20", "r", "w 20");
         Assert.InRange(copy.transform.position.y, 0.45f, 0.55f);
         Assert.Equal("DuDie", State(copy));
+        Assert.Equal(1, PlayerPrefs.GetInt("World5"));
         Run("w 100");
         Assert.True(copy == null);
         Assert.True(mirror.canDu);
