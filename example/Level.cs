@@ -50,7 +50,7 @@ public static class Level
             state = $"fox {(Vector2)fox.transform.position} facing {(fox.transform.localScale.x > 0 ? "right" : "left")} " +
                     $"state {anima.CurrentState} jump {anima.GetBool("Jump")}";
         }
-        return $"{Host.Scene} step {Host.Steps} {state} died {GameManager.Instatnce.Died} stars {PlayerPrefs.GetInt(Host.Scene, 0)}";
+        return $"{Host.Scene} step {Host.Steps} {state} died {GameManager.Instance.Died} stars {PlayerPrefs.GetInt(Host.Scene, 0)}";
     }
 
     /// <summary>Floor, fox, camera, manager and UI.</summary>
@@ -72,7 +72,7 @@ public static class Level
         Make("Star1").AddComponent<Image>().enabled = false;
         Box("floor", "floor", 25, -0.5f, 70, 1);
         Fox(0, 0.5f);
-        GameManager.Instatnce.SetBG(0);
+        GameManager.Instance.SetBG(0);
     }
 
     /// <summary>Along the floor: a door to World2 on the left; a star, a key, a lock, a switch, a

@@ -216,7 +216,7 @@ public class FoxData : MonoBehaviour
                         m_col.isTrigger = true;
                         isUnTime = false;
 
-                        GameManager.Instatnce.IsDying = true;
+                        GameManager.Instance.IsDying = true;
                         if(chokere <0.5)
                         {
                             chokere += Time.deltaTime;
@@ -354,7 +354,7 @@ public class FoxData : MonoBehaviour
                 m_col.isTrigger = true;
                 isUnTime = false;
 
-                GameManager.Instatnce.IsDying = true;
+                GameManager.Instance.IsDying = true;
             }
             else
             {
@@ -371,7 +371,7 @@ public class FoxData : MonoBehaviour
                 m_col.isTrigger = true;
                 isUnTime = false;
 
-                GameManager.Instatnce.IsDying = true;
+                GameManager.Instance.IsDying = true;
             }
             else
             {

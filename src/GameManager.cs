@@ -14,7 +14,7 @@ public class GameManager : MonoBehaviour {
     public AudioClip[] BgClips;
     public AudioSource AudioBG, AudioOT;
 
-    public static GameManager Instatnce
+    public static GameManager Instance
     {
         get
         {

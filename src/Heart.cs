@@ -32,7 +32,7 @@ public class Heart : MonoBehaviour {
                         // Clearing the exemption lets the manager freeze the fox along with
                         // everything else.
                         parent.GetComponent<FoxData>().isUnTime=false;
-                        GameManager.Instatnce.IsDying=true;
+                        GameManager.Instance.IsDying=true;
                     }
                     if (parent.tag=="du")
                     {

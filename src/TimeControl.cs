@@ -65,18 +65,18 @@ public class TimeControl : MonoBehaviour {
     // Rewinding releases a death: the manager hides the overlay and dims the button.
     void Release()
     {
-        if (GameManager.Instatnce.IsDying)
+        if (GameManager.Instance.IsDying)
         {
-            GameManager.Instatnce.IsDying = false;
-            GameManager.Instatnce.Died = 2;
+            GameManager.Instance.IsDying = false;
+            GameManager.Instance.Died = 2;
         }
     }
 
     public void FinishBack()
     {
         isTimeBack = false;
-        GameManager.Instatnce.Died = 0;
-        GameManager.Instatnce.AudioBG.pitch = 1;
+        GameManager.Instance.Died = 0;
+        GameManager.Instance.AudioBG.pitch = 1;
         GameObject fox = GameObject.Find("Fox");
         if (fox != null && !fox.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Die"))
         {

@@ -47,7 +47,7 @@ public class Volcano : MonoBehaviour {
     {
         // An untimed volcano keeps firing even after a death; otherwise it fires only while Died
         // is zero.
-        if (isUnTime || (!isUnTime && GameManager.Instatnce.Died == 0))
+        if (isUnTime || (!isUnTime && GameManager.Instance.Died == 0))
         {
             // Assumes the default 0.02 second fixed step; with shotrest 2 and wl 1 this fires
             // every 100 steps, about every 2 seconds.

@@ -106,7 +106,7 @@ public class Worm : MonoBehaviour {
                         if (!tm.isTimeBack)
                         {
                             colliders[i].GetComponent<Animator>().Play("Die");
-                            GameManager.Instatnce.IsDying = true;                            
+                            GameManager.Instance.IsDying = true;                            
                         }
 
                         // Fox is disabled even during a rewind, so it stays inert while only the

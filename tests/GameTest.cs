@@ -14,7 +14,7 @@ public abstract class GameTest : IDisposable
     public void Dispose() => Assert.Empty(Host.Errors);
 
     protected static GameObject Fox => GameObject.Find("Fox");
-    protected static GameManager Manager => GameManager.Instatnce;
+    protected static GameManager Manager => GameManager.Instance;
     protected static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
     protected static string State(GameObject go) => go.GetComponent<Animator>().CurrentState;
 
