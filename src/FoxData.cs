@@ -40,10 +40,10 @@ public class FoxData : MonoBehaviour
 
     string star;
 
-    string starq;
+    string starIcon;
 
     string wname;
-    int now;
+    int starCount;
 
     public int dire = 0;
 
@@ -53,7 +53,7 @@ public class FoxData : MonoBehaviour
     GameObject chokepro;
     Image pro;
     Image back;
-    float a = 0;
+    float alpha = 0;
     TimeControl tm;
 
     public GameObject FadeScene;
@@ -74,7 +74,7 @@ public class FoxData : MonoBehaviour
         FC = GetComponent<FoxControl>();
 
         wname = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
-        now = PlayerPrefs.GetInt(wname, 0);
+        starCount = PlayerPrefs.GetInt(wname, 0);
 
         tm = Camera.main.GetComponent<TimeControl>();
 
@@ -197,9 +197,9 @@ public class FoxData : MonoBehaviour
             if (pro != null && pro.color.a < 1)
             {
                 
-                a += Time.deltaTime;
-                pro.color = new Color(1, 1, 1, a);
-                back.color = new Color(1, 1, 1, a);
+                alpha += Time.deltaTime;
+                pro.color = new Color(1, 1, 1, alpha);
+                back.color = new Color(1, 1, 1, alpha);
             }
             // While time runs backwards, breath recovers instead of running out.
             if (!tm.isTimeBack)
@@ -241,9 +241,9 @@ public class FoxData : MonoBehaviour
             choketime = 0;
             if (pro != null && pro.color.a > 0)
             {
-                a -= Time.deltaTime;
-                pro.color = new Color(1, 1, 1, a);
-                back.color = new Color(1, 1, 1, a);
+                alpha -= Time.deltaTime;
+                pro.color = new Color(1, 1, 1, alpha);
+                back.color = new Color(1, 1, 1, alpha);
             }
         }
         // Meter fill runs 0 to 1 over the 3 seconds, so 1.5 s under water shows half full.
@@ -293,12 +293,12 @@ public class FoxData : MonoBehaviour
                 if(PlayerPrefs.GetInt(star,0)==0)
                 {
                     SetAudio(2);
-                    now += 1;
-                    PlayerPrefs.SetInt(wname, now);
+                    starCount += 1;
+                    PlayerPrefs.SetInt(wname, starCount);
                     collision.GetComponent<SpriteRenderer>().enabled = false;
                     PlayerPrefs.SetInt(star, 1);
-                    starq = "Star" + star.Substring(star.Length - 1);
-                    GameObject.Find(starq).GetComponent<Image>().enabled = true;
+                    starIcon = "Star" + star.Substring(star.Length - 1);
+                    GameObject.Find(starIcon).GetComponent<Image>().enabled = true;
                 }
             }
             
@@ -468,7 +468,7 @@ public class FoxData : MonoBehaviour
             }
             if(!string.IsNullOrEmpty(mirrorName))
             {
-                Dublicate();
+                Duplicate();
             }
         }
     }
@@ -487,20 +487,19 @@ public class FoxData : MonoBehaviour
             }
         }
     }
-    void Dublicate()
+    void Duplicate()
     {
         GameObject obj = GameObject.Find(mirrorName);
         Mirror mir = obj.GetComponent<Mirror>();
 
         // A mirror makes one copy at a time. canDu stays false and the sprite shows broken until
-        // that copy dies in Desdu.
+        // that copy dies in DestroyDu.
         if (mir.canDu && !mir.target)
         {
             Transform du = mir.duMirror.transform;
             mir.canDu = false;
             SpriteRenderer img = obj.GetComponent<SpriteRenderer>();
-            Sprite sp = Resources.Load("Mirror/broken", typeof(Sprite)) as Sprite;
-            img.sprite = sp;
+            img.sprite = Resources.Load("Mirror/broken", typeof(Sprite)) as Sprite;
             obj.GetComponent<AudioSource>().Play();
 
             // The paired mirror's dire sets the copy's gravity: 1 normal, 2 upside down (gravity
@@ -516,7 +515,7 @@ public class FoxData : MonoBehaviour
                     dul.GetComponent<Rigidbody2D>().gravityScale = 1;
                     dul.GetComponent<FoxData>().JumpForce = new Vector3(0, 300, 0);
                     dul.tag = wname == "World5" ? "dul" : "du";
-                    // The copy is parented under "<mirror>Holder"; Desdu relies on this to find
+                    // The copy is parented under "<mirror>Holder"; DestroyDu relies on this to find
                     // the mirror again.
                     dul.transform.SetParent(GameObject.Find(mirrorName + "Holder").transform);
                     break;
@@ -588,10 +587,10 @@ public class FoxData : MonoBehaviour
         FC.enabled = false;
         m_col.isTrigger = true;
         transform.GetChild(3).GetComponent<ParticleSystem>().Play();
-        StartCoroutine(Desdu());
+        StartCoroutine(DestroyDu());
     }
 
-    IEnumerator Desdu()
+    IEnumerator DestroyDu()
     {
         yield return new WaitForSeconds(1f);
         // The mirror name is taken as the first 8 characters of the holder's name, so mirror names
@@ -600,8 +599,7 @@ public class FoxData : MonoBehaviour
         GameObject go = GameObject.Find(mirname);
         go.GetComponent<Mirror>().canDu = true;
         SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
-        Sprite sp = Resources.Load("Mirror/mirror", typeof(Sprite)) as Sprite;
-        sr.sprite = sp;
+        sr.sprite = Resources.Load("Mirror/mirror", typeof(Sprite)) as Sprite;
         Destroy(gameObject);
     }
 }
