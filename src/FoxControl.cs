@@ -12,7 +12,7 @@ public class FoxControl : MonoBehaviour
     float inputX;
     bool m_do;
 
-    string w5tag;
+    string copyTag;
 
 
 
@@ -23,9 +23,9 @@ public class FoxControl : MonoBehaviour
         // Copies made in World5 are tagged "dul", elsewhere "du", so the broadcast tag has to
         // match the scene the copies live in.
         if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "World5")
-            w5tag = "dul";
+            copyTag = "dul";
         else
-            w5tag = "du";
+            copyTag = "du";
     }
     private void FixedUpdate()
     {
@@ -46,7 +46,7 @@ public class FoxControl : MonoBehaviour
         {
             // Looked up on every press, so copies created or destroyed since the last press are
             // included; a copy tagged "Fox" would cause endless recursion.
-            GameObject[] others = GameObject.FindGameObjectsWithTag(w5tag);
+            GameObject[] others = GameObject.FindGameObjectsWithTag(copyTag);
             for(int i =0;i< others.Length; i++)
             {
                 others[i].GetComponent<FoxControl>().InPressl();
@@ -59,7 +59,7 @@ public class FoxControl : MonoBehaviour
         inputX = 0;
         if (this.gameObject.tag == "Fox")
         {
-            GameObject[] others = GameObject.FindGameObjectsWithTag(w5tag);
+            GameObject[] others = GameObject.FindGameObjectsWithTag(copyTag);
             for (int i = 0; i < others.Length; i++)
             {
                 others[i].GetComponent<FoxControl>().OutPressl();
@@ -72,7 +72,7 @@ public class FoxControl : MonoBehaviour
         inputX = 1;
         if (this.gameObject.tag == "Fox")
         {
-            GameObject[] others = GameObject.FindGameObjectsWithTag(w5tag);
+            GameObject[] others = GameObject.FindGameObjectsWithTag(copyTag);
             for (int i = 0; i < others.Length; i++)
             {
                 others[i].GetComponent<FoxControl>().InPressr();
@@ -85,7 +85,7 @@ public class FoxControl : MonoBehaviour
         inputX = 0;
         if (this.gameObject.tag == "Fox")
         {
-            GameObject[] others = GameObject.FindGameObjectsWithTag(w5tag);
+            GameObject[] others = GameObject.FindGameObjectsWithTag(copyTag);
             for (int i = 0; i < others.Length; i++)
             {
                 others[i].GetComponent<FoxControl>().OutPressr();
@@ -98,7 +98,7 @@ public class FoxControl : MonoBehaviour
         m_jump = true;
         if(this.gameObject.tag == "Fox")
         {
-            GameObject[] others = GameObject.FindGameObjectsWithTag(w5tag);
+            GameObject[] others = GameObject.FindGameObjectsWithTag(copyTag);
             for (int i = 0; i < others.Length; i++)
             {
                 others[i].GetComponent<FoxControl>().OnJump();
@@ -111,7 +111,7 @@ public class FoxControl : MonoBehaviour
         m_do = true;
         if (this.gameObject.tag == "Fox")
         {
-            GameObject[] others = GameObject.FindGameObjectsWithTag(w5tag);
+            GameObject[] others = GameObject.FindGameObjectsWithTag(copyTag);
             for (int i = 0; i < others.Length; i++)
             {
                 others[i].GetComponent<FoxControl>().DoOp();
