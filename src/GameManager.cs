@@ -47,8 +47,8 @@ public class GameManager : MonoBehaviour {
             // Find returns null otherwise and this line throws.
             GameObject mask=GameObject.Find("MaskP").transform.GetChild(0).gameObject;
             mask.SetActive(true);
-            GameObject tt = GameObject.Find("TimeControl");
-            tt.GetComponent<UnityEngine.UI.Image>().color = new Color(1, 1, 1, 1);
+            GameObject timeButton = GameObject.Find("TimeControl");
+            timeButton.GetComponent<UnityEngine.UI.Image>().color = new Color(1, 1, 1, 1);
             // Counts physics steps since dying began. Only after 26 steps, roughly half a second
             // at the default 0.02 s fixed step, does the freeze start, leaving time for the death
             // animation.
@@ -207,10 +207,10 @@ public class GameManager : MonoBehaviour {
         {
             GameObject mask = GameObject.Find("MaskP").transform.GetChild(0).gameObject;
             mask.SetActive(false);
-            GameObject tt = GameObject.Find("TimeControl");
-            if (tt!=null)
+            GameObject timeButton = GameObject.Find("TimeControl");
+            if (timeButton!=null)
             {
-                tt.GetComponent<UnityEngine.UI.Image>().color = new Color(1, 1, 1, 0.59f);
+                timeButton.GetComponent<UnityEngine.UI.Image>().color = new Color(1, 1, 1, 0.59f);
             }
             count=0;
         }
