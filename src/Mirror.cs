@@ -12,7 +12,7 @@ public class Mirror : MonoBehaviour {
     private AudioSource _audio;
 	// Use this for initialization
 	void Start () {
-		Transform mapHolder = new GameObject (gameObject.name + "Holder").transform;
+		new GameObject (gameObject.name + "Holder");
 	}
 
 }
