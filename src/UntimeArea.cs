@@ -69,19 +69,19 @@ public class UntimeArea : MonoBehaviour {
             {
                 // Index 1 means Fox, 2 means a "du" creature; the delay keeps protection briefly
                 // after leaving.
-                StartCoroutine(WaitAndPlay(1, collision)); 
+                StartCoroutine(WaitAndClear(1, collision)); 
             }
         }
 		if(collision.tag == "du")
 		{
 			if (!collision.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("DuDie"))
 			{
-                StartCoroutine(WaitAndPlay(2, collision));
+                StartCoroutine(WaitAndClear(2, collision));
 			}
 		}
     }
 
-    IEnumerator WaitAndPlay(int index, Collider2D collision)
+    IEnumerator WaitAndClear(int index, Collider2D collision)
     {
         yield return new WaitForSeconds(3f);
         // Re-entering within the 3 seconds does not cancel this coroutine, so protection can still
