@@ -22,7 +22,7 @@ public class Key : MonoBehaviour {
     public bool untimeDuFox = false;
 
 	private Collider2D[] colliders;
-	private Collider2D[] colliders1;
+	private Collider2D[] coreColliders;
 
 	private GameObject Fox;
 	private Transform Fox_key;
@@ -293,12 +293,12 @@ public class Key : MonoBehaviour {
         else
         {
             // After use, the key freezes in place as soon as its core touches a floor.
-            colliders1 = Physics2D.OverlapCircleAll(m_core.transform.position,0.1f);
-            if (colliders1 != null)
+            coreColliders = Physics2D.OverlapCircleAll(m_core.transform.position,0.1f);
+            if (coreColliders != null)
             {
-                for (int i = 0; i < colliders1.Length; i++)
+                for (int i = 0; i < coreColliders.Length; i++)
                 {
-                    if (colliders1[i].tag == "floor")
+                    if (coreColliders[i].tag == "floor")
                     {
                         m_core.enabled = false;
                         m_rigid.constraints = RigidbodyConstraints2D.FreezeAll;
