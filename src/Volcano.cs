@@ -19,11 +19,11 @@ public class Volcano : MonoBehaviour {
     private float g = 1f;
     public float wl = 1f;
 
-    Transform mapHolder;
+    Transform cloudHolder;
 
 	// Use this for initialization
 	void Start () {
-        mapHolder = new GameObject(gameObject.name + "Holder").transform;
+        cloudHolder = new GameObject(gameObject.name + "Holder").transform;
 
         img = GetComponent<SpriteRenderer>();
 
@@ -77,6 +77,6 @@ public class Volcano : MonoBehaviour {
     {
         GameObject go = Instantiate(Cloud, shotpos, Quaternion.identity);
         go.GetComponent<Cloud>().movement = shotspeed;
-        go.transform.SetParent(mapHolder);
+        go.transform.SetParent(cloudHolder);
     }
 }
